@@ -1,0 +1,66 @@
+using System.Text;
+using System.IO;
+
+namespace QuavaVex.CArchive {
+    public class Writer : BinaryWriter {
+        private Encoding encoding;
+        private bool is_carchive;
+
+        public Encoding Encoding { get { return encoding; } }
+        public bool IsCArchive { set { is_carchive = value; } get { return is_carchive; } }
+                
+        public Writer(Stream stream) : base(stream) {
+            encoding = Encoding.Default;
+            is_carchive = true;
+        }
+
+        public Writer(Stream stream, Encoding encoding) : base(stream, encoding) { 
+            this.encoding = encoding;
+            is_carchive = true;
+        }
+
+        public void Write(char? data) {
+            if (!data.HasValue) {
+                // A null char is written as a single zero byte.
+                base.Write((byte)0);
+                return;
+            }
+            base.Write(data.Value);
+        }
+
+        /// <summary>
+        /// The prefix holds the character count, not the byte count, so the reader's check only
+        /// passes for one-byte-per-character text.
+        /// </summary>
+        public override void Write(string data) {
+            int dataLength = data.Length;
+            if (is_carchive) {
+                byte[] lengthData = encoding.GetBytes(data);
+                if (encoding == Encoding.UTF8) {
+                    // The UTF-8 branch writes the marker followed by a 4-byte int length.
+                    ushort utf8Code = 65534;
+                    base.Write(utf8Code);
+                    base.Write(dataLength);
+                } else if (dataLength < 255) {
+                    base.Write((byte)dataLength);
+                } else if (dataLength == 255) {
+                    // 255 cannot stand alone because a lone 255 byte is the escape, so it is
+                    // written as FF followed by the ushort 255 (FF 00).
+                    base.Write((byte)255);
+                    base.Write((byte)255);
+                    base.Write((byte)0);
+                } else if (dataLength > 255 && dataLength <= 65535) {
+                    base.Write((byte)255);
+                    base.Write((ushort)dataLength);
+                } else if (dataLength > 65535) {
+                    base.Write((byte)255);
+                    base.Write((ushort)65535);
+                    base.Write((uint)dataLength);
+                }
+                base.Write(lengthData);
+            } else {
+                base.Write(data);
+            }            
+        }
+    }
+}
