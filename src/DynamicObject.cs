@@ -294,7 +294,7 @@ namespace QuavaVex
             }
             catch (ArgumentNullException e)
             {
-                Console.WriteLine("ArgumentNullException caught: " + e.Message);
+                System.Console.WriteLine("ArgumentNullException caught: " + e.Message);
             }
             // Возвращается список свойств
             return ret;

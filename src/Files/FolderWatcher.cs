@@ -84,7 +84,7 @@ namespace QuavaVex.Files
                   FileInfo[] files = folder.GetFiles(this.mask);
                   if (files.Length != 0)
                   {
-                     Console.WriteLine("Прочитано файлов: {0}", files.Length);
+                     System.Console.WriteLine("Прочитано файлов: {0}", files.Length);
                      FolderChangedEventArgs args = new FolderChangedEventArgs();
                      args.Files = new List<FileInfo>(files);
                      OnNewFiles?.Invoke(this, args);
@@ -97,7 +97,7 @@ namespace QuavaVex.Files
             }
             else
             {
-               Console.WriteLine("Чтение папки приостановлено...");
+               System.Console.WriteLine("Чтение папки приостановлено...");
             }
          }
          catch (Exception e2)

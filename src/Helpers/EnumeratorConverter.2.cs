@@ -7,13 +7,8 @@ namespace QuavaVex.Helpers
     /// <summary>
     /// Passes the enumeration type straight to EnumConverter, which handles the text conversion.
     /// </summary>
-    public class EnumeratorConverter : EnumConverter
+    public partial class EnumeratorConverter : EnumConverter
     {
-        public EnumeratorConverter(Type type)
-            : base(type)
-        {
-        }
-
         /// <summary>
         /// Maps a fixed set of nine codes to their table values; any other input, including zero
         /// and negative codes, falls through to -1.

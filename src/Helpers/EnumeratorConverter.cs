@@ -10,7 +10,7 @@ namespace QuavaVex.Helpers
     /// TypeConverter that shows an enum member as its [DefaultValue] text and parses that text
     /// back.
     /// </summary>
-    public class EnumeratorConverter : EnumConverter
+    public partial class EnumeratorConverter : EnumConverter
     {
         private Type enum_type;
 
