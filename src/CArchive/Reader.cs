@@ -38,10 +38,9 @@ namespace QuavaVex.CArchive {
                 if (ss != 0) {
                     byte[] rr = base.ReadBytes((int)ss);
                     s = encoding.GetString(rr);
-                    // Throws whenever the decoded character count differs from the byte count,
-                    // which includes strings with multi-byte characters.
-                    if (s.Length != rr.Length) {
-                        throw new ArgumentOutOfRangeException(string.Format("Позиция в файле{0}: строка короче ({1}), чем запрошено ({2})!", pos, s.Length, rr.Length));
+                    // Throws when the stream ends before the prefixed number of bytes is read.
+                    if (rr.Length != ss) {
+                        throw new ArgumentOutOfRangeException(string.Format("Позиция в файле{0}: строка короче ({1}), чем запрошено ({2})!", pos, rr.Length, ss));
                     }
                 }
             } else {

@@ -29,19 +29,20 @@ namespace QuavaVex.CArchive {
         }
 
         /// <summary>
-        /// The prefix holds the character count, not the byte count, so the reader's check only
-        /// passes for one-byte-per-character text.
+        /// The prefix holds the byte count in the writer's encoding, in the form Reader.ReadString
+        /// expects.
         /// </summary>
         public override void Write(string data) {
-            int dataLength = data.Length;
             if (is_carchive) {
                 byte[] lengthData = encoding.GetBytes(data);
+                int dataLength = lengthData.Length;
                 if (encoding == Encoding.UTF8) {
-                    // The UTF-8 branch writes the marker followed by a 4-byte int length.
+                    // The UTF-8 marker FF FE FF comes first, then the usual length prefix.
                     ushort utf8Code = 65534;
+                    base.Write((byte)255);
                     base.Write(utf8Code);
-                    base.Write(dataLength);
-                } else if (dataLength < 255) {
+                }
+                if (dataLength < 255) {
                     base.Write((byte)dataLength);
                 } else if (dataLength == 255) {
                     // 255 cannot stand alone because a lone 255 byte is the escape, so it is
@@ -49,10 +50,10 @@ namespace QuavaVex.CArchive {
                     base.Write((byte)255);
                     base.Write((byte)255);
                     base.Write((byte)0);
-                } else if (dataLength > 255 && dataLength <= 65535) {
+                } else if (dataLength > 255 && dataLength < 65534) {
                     base.Write((byte)255);
                     base.Write((ushort)dataLength);
-                } else if (dataLength > 65535) {
+                } else if (dataLength >= 65534) {
                     base.Write((byte)255);
                     base.Write((ushort)65535);
                     base.Write((uint)dataLength);

@@ -18,6 +18,8 @@ namespace QuavaVex.Console
             {
                 enc = Encoding.Default;
             }
+            byte[] bytes = enc.GetBytes(text);
+            DisplayHexBytes(new MemoryStream(bytes), bytes.Length);
         }
 
         /// <summary>

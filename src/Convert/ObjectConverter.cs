@@ -135,9 +135,9 @@ namespace QuavaVex.Convert
 
                     object value = row[name];
 
-                    PropertyInfo p = class_type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
+                    PropertyInfo p = class_type.GetProperty(column.Name, BindingFlags.Public | BindingFlags.Instance);
 
-                    // Only a public instance property found under that name, and writable,
+                    // Only a public instance property found under its own name, and writable,
                     // receives the value; anything else is skipped without an error.
                     if (p != null)
                     {

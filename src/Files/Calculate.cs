@@ -40,6 +40,7 @@ namespace QuavaVex.Files
                result = result.Replace("-", " ");
                break;
             case StringStyle.AsGuid:
+               result = result.Replace("-", String.Empty);
                result = String.Format("{0}-{1}-{2}-{3}-{4}",
                   result.Substring(0, 8), result.Substring(8, 4), result.Substring(12, 4), result.Substring(16, 4), result.Substring(20));
                break;

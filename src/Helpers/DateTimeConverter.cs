@@ -28,13 +28,13 @@ namespace QuavaVex.Helpers
 
                     var min = 0;
 
-                    // The sign is dropped before parsing, so "+060" and "-060" both give 60. If
-                    // the digits fail to parse, the parsed time is returned with Kind left
-                    // Unspecified.
-                    if (int.TryParse(timezone.Substring(1), out min))
+                    // The signed offset is minutes east of UTC, so it is taken off: "+180" moves
+                    // 12:00 back to 09:00 UTC. If the digits fail to parse, the parsed time is
+                    // returned with Kind left Unspecified.
+                    if (int.TryParse(timezone, out min))
                     {
                         utc_minutes = min;
-                        result = result.AddMinutes(min);
+                        result = result.AddMinutes(-min);
                         result = DateTime.SpecifyKind(result, DateTimeKind.Utc);
                     }
                 }

@@ -227,7 +227,7 @@ namespace QuavaVex.Helpers
             String date_str = reader.ReadString();
             DateTime tempDateTime;
             // If neither date format matches, Date keeps the 01.01.1900 default from Clear().
-            if (DateTime.TryParseExact(date_str, "dd.MM.yyyy hh:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempDateTime) ||
+            if (DateTime.TryParseExact(date_str, "dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempDateTime) ||
                 DateTime.TryParseExact(date_str, "dd.MM.yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out tempDateTime))
                this.Date = tempDateTime;
 
@@ -284,9 +284,9 @@ namespace QuavaVex.Helpers
          writer.Write((Int32)this.SchemeType);
 
          Decimal version = this.VersionDecimal;
-         // Written in the comma form from VersionDecimalString, for example "1,23".
-         writer.Write(this.VersionDecimalString);
-         string date = this.Date.ToString("dd.MM.yyyy hh:mm:ss");
+         // Written as VersionString, for example "1.2.3", which the reading constructor parses.
+         writer.Write(this.VersionString);
+         string date = this.Date.ToString("dd.MM.yyyy HH:mm:ss");
          writer.Write(date);
       }
    }

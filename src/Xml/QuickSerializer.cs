@@ -107,7 +107,8 @@ namespace QuavaVex.Xml {
                 ns.Add(string.Empty, string.Empty);
 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = new XmlSerializer(typeof(T), xroot);
+                // An empty name keeps T's own root mapping, as Deserialize does.
+                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
@@ -134,7 +135,7 @@ namespace QuavaVex.Xml {
                 ns.Add(string.Empty, string.Empty);
 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = new XmlSerializer(typeof(T), xroot);
+                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
@@ -164,7 +165,7 @@ namespace QuavaVex.Xml {
                 ns.Add(string.Empty, string.Empty);
                 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = new XmlSerializer(typeof(T), xroot);
+                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Flush();
                 if (autoclose) { 

@@ -27,7 +27,7 @@ namespace QuavaVex.Helpers.WMI
         }
 
         /// <summary>
-        /// Converts a WMI DMTF datetime string. The time zone offset is discarded. Returns
+        /// Converts a WMI DMTF datetime string to UTC; the offset itself is not returned. Returns
         /// DateTime.MinValue when the property is missing or null.
         /// </summary>
         public static DateTime GetValue(ManagementObject obj, string property_name)
