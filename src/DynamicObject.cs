@@ -288,7 +288,7 @@ namespace QuavaVex
                 // запрашиваемый массив свойств
                 PropertyDescriptor[] propDescrs = (from pr in d_properties
                                                    select pr.Value == null ? null : new DynamicPropertyDescriptor(this, pr.Key, pr.Value.GetType(),
-                                                                                        d_attributes[pr.Key].ToArray())).ToArray();
+                                                                                        d_attributes.ContainsKey(pr.Key) ? d_attributes[pr.Key].ToArray() : attributes)).ToArray();
                 // преобразовывается в набор свойств
                 ret = new PropertyDescriptorCollection(propDescrs);
             }
@@ -543,7 +543,7 @@ namespace QuavaVex
                 foreach (KeyValuePair<string, object> pair in d_properties)
                 {
                     // типа в таблице совпал с прототипом класса
-                    if (pair.Key.StartsWith(type.Name))
+                    if (pair.Key.StartsWith(type.Name + "."))
                     {   // ПРЕФИКС!!!
                         // The "TypeName." prefix is cut off. For "BuilderTask.Version" this is
                         // Substring(12, 7), which gives "Version".
@@ -579,7 +579,7 @@ namespace QuavaVex
                     object d = Activator.CreateInstance(type);
                     foreach (KeyValuePair<string, object> pair in d_properties)
                     {
-                        if (pair.Key.StartsWith(type.Name))
+                        if (pair.Key.StartsWith(type.Name + "."))
                         {
                             string maked = pair.Key.Substring(type.Name.Length + 1, pair.Key.Length - type.Name.Length - 1);
                             PropertyInfo pr = type.GetProperty(maked, BindingFlags.Public | BindingFlags.Instance);

@@ -29,9 +29,9 @@ namespace QuavaVex
             // пытаемся перевести код в имя
             try
             {
-                // Casting an int to the enum never throws, so the fallback below runs only when
-                // GetDescription throws.
-                ret += ((SubjectsEnumGIA9)SubjectCode).GetDescription();
+                // Casting an int to the enum never throws; a code with no member has no
+                // description, and that gives the fallback below.
+                ret += ((SubjectsEnumGIA9)SubjectCode).GetDescription() ?? throw new ArgumentOutOfRangeException(nameof(SubjectCode));
             }
             catch (Exception)
             {

@@ -73,9 +73,9 @@ namespace QuavaVex.Console
 
             stream.Position = start_pos;
 
-            // If start_pos + length goes past the end of the stream, nothing is dumped and only an
-            // empty string is returned.
-            bool cond = start_pos + length <= stream.Length;
+            // If length is not positive or start_pos + length goes past the end of the stream,
+            // nothing is dumped and only an empty string is returned.
+            bool cond = length > 0 && start_pos + length <= stream.Length;
             while (cond)
             {
                 if (split && counter % bytes_in_row == 0)

@@ -40,27 +40,14 @@ namespace QuavaVex.Convert
                 string[] rel = relative_path_file.Split(delim);
                 string[] full = base_path_file.Split(delim);
 
-                // If either path has only one segment, the base path is returned rejoined and
-                // unchanged.
-                if ((rel.Length > 1) && (full.Length > 1))
+                // If the base path has only one segment, it is returned rejoined and unchanged.
+                if (full.Length > 1)
                 {
-                    if (rel[0] == "..")
-                    {
-                        // A leading ".." replaces the last two base segments, that is the folder
-                        // and the file, with the rest of the relative path. For example,
-                        // C:\a\b\f.txt with ..\c\g.txt: four base parts, three relative, so "c"
-                        // and "g.txt" are copied to index 2, giving C:\a\c\g.txt. Only one "..",
-                        // the first, is consumed.
-                        Array.Copy(rel, 1, full, full.Length - rel.Length + 1, rel.Length - 1);
-                    }
-                    else
-                    {
-                        // Without "..", the array grows by the relative segment count minus one,
-                        // and the base file name is overwritten. For example, C:\a\f.txt with
-                        // c\g.txt gives C:\a\c\g.txt.
-                        Array.Resize<string>(ref full, full.Length + (rel.Length - 1));
-                        Array.Copy(rel, 0, full, full.Length - rel.Length, rel.Length);
-                    }
+                    // The base file name is replaced by the relative path, and each leading ".."
+                    // takes one more base folder off. For example, C:\a\b\f.txt with ..\c\g.txt
+                    // gives C:\a\c\g.txt, and C:\a\f.txt with c\g.txt gives C:\a\c\g.txt.
+                    int up = rel.TakeWhile(r => r == "..").Count();
+                    full = full.Take(Math.Max(full.Length - 1 - up, 0)).Concat(rel.Skip(up)).ToArray();
                 }
 
                 path = string.Join(@"\", full);

@@ -205,9 +205,10 @@ namespace QuavaVex.Helpers
                                     filter += " AND\r\n";
                                 }
 
-                                // Example: keys {5, 7} with columns {A, B} give "A=5 AND\r\nB=7"
-                                // for DataTable.Select. Keys are inserted as plain ToString text.
-                                filter += $"{id_column[i]}={keys[i]}";
+                                // Example: keys {5, 7} with columns {A, B} give "A='5' AND\r\nB='7'"
+                                // for DataTable.Select, which converts the quoted text to the
+                                // column's type, so Guid keys work as well as numbers.
+                                filter += $"{id_column[i]}='{keys[i]}'";
                             }
                         }
                     }
@@ -217,7 +218,7 @@ namespace QuavaVex.Helpers
                     }
                     else
                     {
-                        filter = $"{id_column[0]}={obj.ObjectID}";
+                        filter = $"{id_column[0]}='{obj.ObjectID}'";
                     }
 
                     if (empty_filter)

@@ -887,7 +887,7 @@ namespace QuavaVex.Helpers
          else if (t == typeof(Double))
             sqlType = System.Data.SqlDbType.Float;
          // Целочисленный 32
-         else if (t == typeof(Int32))
+         else if (t == typeof(Int32) || t == typeof(UInt32))
             sqlType = System.Data.SqlDbType.Int;
          // Дробное 32
          else if (t == typeof(Single))

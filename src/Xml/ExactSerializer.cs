@@ -60,6 +60,7 @@ namespace QuavaVex.Xml
 				// standalone is written into the XML declaration as standalone="yes" or "no".
 				xws1.WriteStartDocument(standalone);
 				string h = Metadata<T>.GetAttributeName<T>(x => x, out f);
+				if (root_element_name.Length > 0) h = root_element_name;
 				xws1.WriteStartElement(h);
 				// Namespace declarations are written sorted by prefix, so the output does not
 				// depend on the order they were added.

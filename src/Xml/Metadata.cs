@@ -168,6 +168,7 @@ namespace QuavaVex.Xml {
             }
 
             if (ci != null) {
+                res = true;
                 int i = 0;
                 var properties = typeof(T).GetProperties().ToList();
                 // Attributes go first because XmlWriter throws if an attribute is written after

@@ -11,10 +11,12 @@ namespace QuavaVex.Tests
 {
     public class DataBaseTests
     {
-        private static DataTable People(params object[][] rows)
+        private static DataTable People(params object[][] rows) => People(typeof(int), rows);
+
+        private static DataTable People(System.Type id_type, params object[][] rows)
         {
             var table = new DataTable();
-            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("Id", id_type);
             table.Columns.Add("Name", typeof(string));
             table.Columns.Add("Rev", typeof(int));
             foreach (var row in rows)
@@ -42,7 +44,7 @@ namespace QuavaVex.Tests
                 if (Fails)
                     return false;
                 row = table.NewRow();
-                row["Id"] = ObjectID is int id ? id : ((IEnumerable<object>) ObjectID).First();
+                row["Id"] = ObjectID is IEnumerable<object> keys ? keys.First() : ObjectID;
                 row["Name"] = Name;
                 row["Rev"] = Rev;
                 return true;
@@ -131,6 +133,17 @@ namespace QuavaVex.Tests
         }
 
         [Fact]
+        public void MergeObjects_FindsRowsByGuidKey()
+        {
+            var id = Guid.NewGuid();
+            var table = People(typeof(Guid), new object[] { id, "Ann", 1 });
+            var objects = new List<Person> { new Person { ObjectID = id, Name = "Anna", State = ItemState.Updated } };
+
+            Assert.True(DataBase.MergeObjects(objects, ref table, new List<string> { "Id" }));
+            Assert.Equal("Anna", Assert.Single(table.Rows.Cast<DataRow>())["Name"]);
+        }
+
+        [Fact]
         public void MergeObjects_CompositeKeysAndFailedRows()
         {
             var table = People(new object[] { 1, "Ann", 1 }, new object[] { 1, "Ann", 2 });
@@ -158,7 +171,7 @@ namespace QuavaVex.Tests
                 [typeof(bool)] = SqlDbType.Bit, [typeof(string)] = SqlDbType.VarChar,
                 [typeof(char[])] = SqlDbType.VarChar, [typeof(DateTime)] = SqlDbType.DateTime,
                 [typeof(decimal)] = SqlDbType.Decimal, [typeof(double)] = SqlDbType.Float,
-                [typeof(int)] = SqlDbType.Int, [typeof(float)] = SqlDbType.Real,
+                [typeof(int)] = SqlDbType.Int, [typeof(uint)] = SqlDbType.Int, [typeof(float)] = SqlDbType.Real,
                 [typeof(byte)] = SqlDbType.TinyInt, [typeof(short)] = SqlDbType.SmallInt,
                 [typeof(object)] = SqlDbType.Variant, [typeof(TimeSpan)] = SqlDbType.Time,
                 [typeof(Guid)] = SqlDbType.UniqueIdentifier,

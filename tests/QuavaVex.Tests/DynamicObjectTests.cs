@@ -80,9 +80,11 @@ namespace QuavaVex.Tests
             var bag = new DynamicObject();
             bag.Consume(new Spot { X = 5 });
             bag["Extra"] = "e";
+            bag["Spot"] = "a name like the consumed type's";
 
             var plain = bag.GetProperties();
-            Assert.Equal(3, plain.Count);
+            Assert.Equal(4, plain.Count);
+            Assert.Equal(5, bag.Extract<Spot>().X);
             Assert.Equal(typeof(int), plain["Spot.X"].PropertyType);
             Assert.Equal(5, plain["Spot.X"].GetValue(bag));
             Assert.Equal("abscissa", plain["Spot.X"].Description);
@@ -90,7 +92,7 @@ namespace QuavaVex.Tests
 
             // The first property without an attribute list gets the ones passed in.
             var described = bag.GetProperties(new Attribute[] { new CategoryAttribute("Other") });
-            Assert.Equal(3, described.Count);
+            Assert.Equal(4, described.Count);
             Assert.Equal("Other", described["Extra"].Category);
         }
 

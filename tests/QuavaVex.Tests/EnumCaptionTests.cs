@@ -73,6 +73,7 @@ namespace QuavaVex.Tests
         {
             Assert.Equal("05 - Информатика и ИКТ", Utilities.SubjectName(5, true));
             Assert.Equal("Чеченский устный", Utilities.SubjectName(34, false));
+            Assert.Equal("Неизвестный предмет (99)", Utilities.SubjectName(99, true));
         }
     }
 }

@@ -12,6 +12,8 @@ namespace QuavaVex.Tests
         {
             Assert.Equal(@"C:\a\c\g.txt", QPath.ToFullPath(@"C:\a\b\f.txt", @"..\c\g.txt"));
             Assert.Equal(@"C:\a\c\g.txt", QPath.ToFullPath(@"C:\a\f.txt", @"c\g.txt"));
+            Assert.Equal(@"C:\a\g.txt", QPath.ToFullPath(@"C:\a\f.txt", "g.txt"));
+            Assert.Equal(@"C:\a\x\g.txt", QPath.ToFullPath(@"C:\a\b\c\f.txt", @"..\..\x\g.txt"));
             Assert.Equal(@"D:\x\y.txt", QPath.ToFullPath(@"C:\a\f.txt", @"D:\x\y.txt"));
             Assert.Equal(@"\\srv\share\y.txt", QPath.ToFullPath(@"C:\a\f.txt", @"\\srv\share\y.txt"));
         }

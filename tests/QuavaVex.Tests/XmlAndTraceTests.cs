@@ -64,6 +64,10 @@ namespace QuavaVex.Tests
             Assert.False(ExactSerializer<TwoNames>.Serialize(new TwoNames(), new MemoryStream(), Encoding.UTF8, ref error));
             Assert.False(string.IsNullOrEmpty(error));
             Assert.IsType<ArgumentException>(ExactSerializer<TwoNames>.LastException);
+
+            stream = new MemoryStream();
+            Assert.True(ExactSerializer<Invoice>.Serialize(new Invoice(), stream, Encoding.UTF8, ref error, "bill"));
+            Assert.Equal("bill", XDocument.Parse(Encoding.UTF8.GetString(stream.ToArray()).Trim('\uFEFF')).Root.Name.LocalName);
         }
 
         [Fact]
@@ -78,7 +82,7 @@ namespace QuavaVex.Tests
             var text = new StringBuilder();
             var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true });
             writer.WriteStartElement("r");
-            Metadata<Invoice>.Write(ref writer, new Invoice { Id = 3 });
+            Assert.True(Metadata<Invoice>.Write(ref writer, new Invoice { Id = 3 }));
             writer.WriteEndElement();
             writer.Flush();
             // A null Item is written as an empty element; the list is left out.
@@ -103,6 +107,7 @@ namespace QuavaVex.Tests
             Assert.Equal("00 1F 20 ", Trace.DisplayHexBytes(stream, 3, 0, 32, ConsoleOptions.Inline));
             Assert.Equal("00 ", Trace.DisplayHexBytes(stream, 1, -4, 32, ConsoleOptions.Inline));
             Assert.Equal("", Trace.DisplayHexBytes(stream, 1, 8, 32, ConsoleOptions.Split));
+            Assert.Equal("", Trace.DisplayHexBytes(stream, 0, 0, 32, ConsoleOptions.Split));
             Assert.Equal(2, stream.Position);
         }
     }
