@@ -8,6 +8,7 @@ using QuavaVex.Helpers;
 using QuavaVex.Xml;
 using Calculate = QuavaVex.Files.Calculate;
 using ObjectConverter = QuavaVex.Convert.ObjectConverter;
+using Person = QuavaVex.Tests.ObjectConverterTests.Person;
 using Trace = QuavaVex.Console.Trace;
 using Xunit;
 
@@ -15,12 +16,6 @@ namespace QuavaVex.Tests
 {
     public class MendTests
     {
-        public class Person
-        {
-            public string Name { get; set; }
-            public int Age { get; set; }
-        }
-
         [Fact]
         public void CArchive_StringsRoundTripInBothEncodings()
         {
