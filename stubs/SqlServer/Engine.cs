@@ -14,7 +14,7 @@ sealed class Session
 sealed class Proc
 {
     public string Name;
-    public List<(string Name, string Default)> Params;
+    public List<string> Params;
     public IList<TSqlParserToken> Tokens;
     public IList<TSqlStatement> Body;
 }
@@ -100,22 +100,15 @@ static class Engine
             long count = -1;
             switch (st)
             {
-                case BeginEndBlockStatement block:
-                    return RunStatements(s, t, block.StatementList.Statements, args, w, done, proc);
-                case ProcedureStatementBody cp: // CREATE / ALTER / CREATE OR ALTER PROCEDURE
+                case CreateProcedureStatement cp:
                     var name = cp.ProcedureReference.Name.BaseIdentifier.Value;
-                    if (st is CreateProcedureStatement && Procs.ContainsKey(name))
+                    if (Procs.ContainsKey(name))
                         throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
                     Procs[name] = new Proc
                     {
                         Name = name, Tokens = t, Body = cp.StatementList?.Statements ?? new List<TSqlStatement>(),
-                        Params = cp.Parameters.Select(p => (p.VariableName.Value, p.Value == null ? null : Rewrite(t, p.Value, s))).ToList(),
+                        Params = cp.Parameters.Select(p => p.VariableName.Value).ToList(),
                     };
-                    break;
-                case DropProcedureStatement dp:
-                    foreach (var o in dp.Objects)
-                        if (!Procs.Remove(o.BaseIdentifier.Value) && !dp.IsIfExists)
-                            throw new SqlError(3701, $"Cannot drop the procedure '{o.BaseIdentifier.Value}', because it does not exist.");
                     break;
                 case ExecuteStatement ex:
                     if (ex.ExecuteSpecification.ExecutableEntity is not ExecutableProcedureReference { ProcedureReference.ProcedureReference: { } pr } epr)
@@ -131,19 +124,6 @@ static class Engine
                         throw new SqlError(1801, $"Database '{cd.DatabaseName.Value}' already exists. Choose a different database name.");
                     Execute($"ATTACH ':memory:' AS {Quote(cd.DatabaseName.Value)}");
                     Databases.Add(cd.DatabaseName.Value);
-                    break;
-                case DropDatabaseStatement dd:
-                    foreach (var d in dd.Databases)
-                    {
-                        Execute($"DETACH {Quote(d.Value)}");
-                        Databases.Remove(d.Value);
-                    }
-                    break;
-                case UseStatement use:
-                    if (!Databases.Contains(use.DatabaseName.Value))
-                        throw new SqlError(911, $"Database '{use.DatabaseName.Value}' does not exist. Make sure that the name is entered correctly.");
-                    w.EnvChange(1, use.DatabaseName.Value, s.Database);
-                    s.Database = use.DatabaseName.Value;
                     break;
                 default:
                     count = Query(Rewrite(t, st, s), args, w, st is DataModificationStatement);
@@ -170,13 +150,11 @@ static class Engine
         for (int i = 0; i < given.Count; i++)
         {
             var n = given[i].Name;
-            if (string.IsNullOrEmpty(n) && i < p.Params.Count) n = p.Params[i].Name;
+            if (string.IsNullOrEmpty(n) && i < p.Params.Count) n = p.Params[i];
             if (!string.IsNullOrEmpty(n)) args[n.StartsWith('@') ? n : "@" + n] = given[i].Value;
         }
-        foreach (var (n, def) in p.Params)
-            if (!args.ContainsKey(n))
-                args[n] = def != null ? Eval(def, args)
-                    : throw new SqlError(201, $"Procedure or function '{p.Name}' expects parameter '{n}', which was not supplied.");
+        foreach (var n in p.Params.Where(n => !args.ContainsKey(n)))
+            throw new SqlError(201, $"Procedure or function '{p.Name}' expects parameter '{n}', which was not supplied.");
         return RunStatements(s, p.Tokens, p.Body, args, w, DoneInProc, p.Name);
     }
 

@@ -18,7 +18,6 @@ namespace System.Management
 {
     public enum ManagementStatus
     {
-        NoError = 0,
         Failed = unchecked((int)0x80041001),
         NotFound = unchecked((int)0x80041002),
         InvalidQuery = unchecked((int)0x80041017),
@@ -39,12 +38,9 @@ namespace System.Management
         private readonly Dictionary<string, object> properties =
             new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        internal ManagementObject(string className)
+        internal ManagementObject()
         {
-            ClassName = className;
         }
-
-        internal string ClassName { get; }
 
         internal void Set(string name, object value) => properties[name] = value;
 
@@ -63,8 +59,6 @@ namespace System.Management
         private readonly List<ManagementObject> items;
 
         internal ManagementObjectCollection(List<ManagementObject> items) => this.items = items;
-
-        public int Count => items.Count;
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
@@ -108,7 +102,7 @@ namespace System.Management
                 {
                     string cls = line.Substring(1, line.Length - 2).Trim();
                     current = string.Equals(cls, className, StringComparison.OrdinalIgnoreCase)
-                        ? new ManagementObject(cls) : null;
+                        ? new ManagementObject() : null;
                     if (current != null)
                         result.Add(current);
                     continue;
