@@ -44,7 +44,8 @@ namespace QuavaVex.Barcodes
         private void GetKeyValues()
         {
             CRC = 0;
-            has_errors = false;
+            // A barcode shorter than its twelve data digits can't be corrected.
+            has_errors = barcode.Length < 12;
 
             // Контрольная сумма
             // Контрольная сумма высчитывается так: Вычисляем сумму всех четных цифр. Полученное число умножаем на 3. Теперь вычисляем сумму всех нечетных цифр. К полученной сумме прибавляем результат предыдущего вычисления. Контрольная цифра дополняет полученное число до ближайшего числа, кратного 10.
@@ -52,8 +53,9 @@ namespace QuavaVex.Barcodes
             uint sum_even = 0;
             uint sum_odd = 0;
 
-            // A length other than 13 leaves CRC at 0 and has_errors false.
-            if (barcode.Length == 13)
+            // The check digit comes from the first twelve digits, whether the thirteenth is given
+            // or not.
+            if (barcode.Length >= 12)
             {
                 for (int i = 0; i < 12; i++)
                 {

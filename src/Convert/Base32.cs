@@ -72,10 +72,12 @@ namespace QuavaVex.Convert
 
             int buffer = 0;
             int bitsLeft = 0;
+            // Trailing '=' padding carries no bits, and lower-case letters stand for upper-case.
+            data = data.TrimEnd('=');
             for (int i = 0; i < data.Length; i++)
             {
                 // Each character adds five bits; a byte is taken out as soon as eight are pending.
-                buffer = buffer << 5 | alphabet.IndexOf(data[i]);
+                buffer = buffer << 5 | alphabet.IndexOf(char.ToUpperInvariant(data[i]));
                 bitsLeft += 5;
                 if (bitsLeft >= 8)
                 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Reflection;
+using System.ComponentModel;
 
 using System.Globalization;
 
@@ -108,8 +109,9 @@ namespace QuavaVex.Convert
         /// <summary>
         /// Builds one T per row, so T needs a public parameterless constructor for
         /// Activator.CreateInstance. Each property is read from a column named
-        /// "TypeName.PropertyName" when ReflectedType is set, for example "Person.Age". Indexing a
-        /// row by a column name that does not exist throws ArgumentException.
+        /// "TypeName.PropertyName" when ReflectedType is set, for example "Person.Age", or else from
+        /// a column with the bare property name, as ToTable makes them. Indexing a row by a column
+        /// name that does not exist throws ArgumentException.
         /// </summary>
         public static List<T> ToCollectionOf<T>(DataTable table)
         {
@@ -133,7 +135,7 @@ namespace QuavaVex.Convert
                         name = column.Name;
                     }
 
-                    object value = row[name];
+                    object value = row.Table.Columns.Contains(name) ? row[name] : row[column.Name];
 
                     PropertyInfo p = class_type.GetProperty(column.Name, BindingFlags.Public | BindingFlags.Instance);
 
@@ -143,6 +145,10 @@ namespace QuavaVex.Convert
                     {
                         if (p.CanWrite)
                         {
+                            // ToTable's columns hold text and an empty cell holds DBNull, so the
+                            // value is turned back into the property's type.
+                            if (value == DBNull.Value) value = null;
+                            else if (!p.PropertyType.IsInstanceOfType(value)) value = TypeDescriptor.GetConverter(p.PropertyType).ConvertFrom(null, table.Locale, value);
                             p.SetValue(obj, value, null);
                         }
                     }
@@ -238,15 +244,17 @@ namespace QuavaVex.Convert
                     value = decres;
                 }
             } else if (type == typeof(Byte)) {
-                // Takes only the first byte of the text in Encoding.Default, not a parsed number:
-                // "12" gives the code of '1'. Empty source throws IndexOutOfRangeException.
-                Byte[] bs = Encoding.Default.GetBytes(source);
-                value = bs[0];
-                converted = true;
+                Byte bs = 0;
+                converted = Byte.TryParse(source, out bs);
+                if (converted) {
+                    value = bs;
+                }
             } else if (type == typeof(SByte)) {
-                Byte[] ib = Encoding.Default.GetBytes(source);
-                value = (SByte)ib[0];
-                converted = true;
+                SByte ib = 0;
+                converted = SByte.TryParse(source, out ib);
+                if (converted) {
+                    value = ib;
+                }
             } else if (type == typeof(Char)) {
                 // Only the first character is kept; empty source throws IndexOutOfRangeException.
                 value = source[0];

@@ -76,15 +76,17 @@ namespace QuavaVex.Convert
 
                 string[] full_array = target_path_file.Split(delim);
 
-                IEnumerable<string> def = base_path_file.Split(delim);
+                string[] def = base_path_file.Split(delim);
 
-                // Except is a set difference. It drops every target segment found anywhere in the
-                // base, and repeated segments within the target, so C:\a\f.txt with C:\a\b\g.txt
-                // gives ..\b\g.txt.
-                List<string> res = full_array.Except(def).ToList<string>();
+                // The leading folders both paths share are dropped, and each base folder left
+                // (the base file name aside) takes one "..", so ToFullPath with the same base gives
+                // the target back: C:\a\b\f.txt with C:\a\c\g.txt gives ..\c\g.txt, and
+                // C:\a\f.txt with C:\a\b\g.txt gives b\g.txt.
+                int common = 0;
+                while (common < def.Length - 1 && common < full_array.Length - 1 && def[common] == full_array[common]) common++;
+                List<string> res = Enumerable.Repeat("..", def.Length - 1 - common).Concat(full_array.Skip(common)).ToList<string>();
 
                 path = string.Join(@"\", res.ToArray());
-                path = @"..\" + path;
             }            
 
             return path;

@@ -64,7 +64,8 @@ namespace QuavaVex.Xml {
                 return c.ClassType == ot;
             }).FirstOrDefault();
             // Built only on first use for T. Dictionary.Add throws on a duplicate key, so each
-            // property may carry only one of XmlRoot, XmlAttribute or XmlElement.
+            // property may carry only one of XmlRoot, XmlAttribute or XmlElement. An attribute
+            // that gives no name stands for the member's own name, as in XmlSerializer.
             if (ci == null) {
                 ci = new ClassInfo(ot);
                 string ss = "";                
@@ -78,7 +79,7 @@ namespace QuavaVex.Xml {
                         ss = (attr as XmlRootAttribute).ElementName;
                         // Keyed by the class name, so a property with the same name as the class
                         // would collide with this entry.
-                        ci.XmlNames.Add(ot.Name, ss);
+                        ci.XmlNames.Add(ot.Name, ss.Length > 0 ? ss : ot.Name);
                         ci.XmlTypes.Add(ot.Name, member_type);                        
                     }
                 }
@@ -90,7 +91,7 @@ namespace QuavaVex.Xml {
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
                             ss = func_attr.ElementName;
-                            ci.XmlNames.Add(p.Name, ss);
+                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }
@@ -101,7 +102,7 @@ namespace QuavaVex.Xml {
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
                             ss = func_attr.AttributeName;
-                            ci.XmlNames.Add(p.Name, ss);
+                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }
@@ -112,13 +113,14 @@ namespace QuavaVex.Xml {
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
                             ss = func_attr.ElementName;
-                            ci.XmlNames.Add(p.Name, ss);
+                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }
                 }
 
                 classes_cache.Add(ci);
+                attr_type = null;
             }
 
             // When V is T, the class name is the lookup key, which finds the XmlRoot entry added
@@ -127,11 +129,11 @@ namespace QuavaVex.Xml {
                 member_name = ot.Name;
                 ret_value = member_name;
             } else if (member != null) {
-                // Only member-access bodies such as x => x.Prop are resolved to a name. A bare
-                // parameter body leaves member_name empty.
+                // Only member-access bodies such as x => x.Prop are resolved to a name; a field has
+                // no Xml name here. A bare parameter body leaves member_name empty.
                 if (member.Body.NodeType == ExpressionType.MemberAccess) {
                     MemberExpression me = member.Body as MemberExpression;
-                    PropertyInfo pi = me.Member as PropertyInfo;
+                    MemberInfo pi = me.Member;
                     member_name = pi.Name;
                 } else if (member.Body.NodeType == ExpressionType.Parameter) {
                     ParameterExpression pp = member.Body as ParameterExpression;
@@ -151,7 +153,7 @@ namespace QuavaVex.Xml {
         /// <summary>
         /// Writes onto the element the writer is currently positioned in. It writes only the
         /// attributes and simple child elements, not the start or end tag. Values are formatted
-        /// with string.Format, so a null value is written as an empty string.
+        /// as XmlSerializer reads them, and a null value is written as an empty string.
         /// </summary>
         public static bool Write(ref XmlWriter writer, T object_value) {
             bool res = false;
@@ -179,7 +181,7 @@ namespace QuavaVex.Xml {
                         var pi = properties.Where(oi => oi.Name == xkv.Key).FirstOrDefault();
                         if (pi != null) {
                             object val = pi.GetValue(object_value, null);
-                            string cc = string.Format("{0}", val);
+                            string cc = ToXmlString(val);
 
                             writer.WriteAttributeString(name, cc);
                         }
@@ -197,7 +199,7 @@ namespace QuavaVex.Xml {
                         // are never written.
                         if (pi != null && !pi.PropertyType.IsGenericType && !pi.PropertyType.IsArray) {
                             object val = pi.GetValue(object_value, null);
-                            string cc = string.Format("{0}", val);
+                            string cc = ToXmlString(val);
                             writer.WriteElementString(name, cc);
                         }
                     }
@@ -205,6 +207,16 @@ namespace QuavaVex.Xml {
                 }
             }
             return res;
+        }
+
+        /// <summary>
+        /// Lower-case booleans, ISO 8601 dates and invariant-culture numbers, whatever the current
+        /// culture.
+        /// </summary>
+        static string ToXmlString(object val) {
+            if (val is bool) return XmlConvert.ToString((bool)val);
+            if (val is DateTime) return XmlConvert.ToString((DateTime)val, XmlDateTimeSerializationMode.RoundtripKind);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}", val);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
 using System.IO;
@@ -16,6 +17,12 @@ namespace QuavaVex.Xml {
         /// reset on success.
         /// </summary>
         public static Exception LastException;
+
+        /// <summary>
+        /// XmlSerializer builds a new assembly, never unloaded, each time it is made with a root
+        /// attribute, so one serializer per root name is kept and reused.
+        /// </summary>
+        static readonly ConcurrentDictionary<string, XmlSerializer> rooted = new ConcurrentDictionary<string, XmlSerializer>();
 
         // Десирализация строки, содержащей XML, в объект
         // root_element_name - по умолчанию считывается корневой элемент, иначе - в случае его задания
@@ -39,7 +46,7 @@ namespace QuavaVex.Xml {
                 // must carry exactly this name.
                 if (root_element_name.Length > 0) {
                     XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                    s = new XmlSerializer(typeof(T), xroot);
+                    s = rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot));
                 } else {
                     s = new XmlSerializer(typeof(T));
                 }
@@ -71,7 +78,7 @@ namespace QuavaVex.Xml {
                 XmlSerializer s = null;
                 if (root_element_name.Length > 0) {
                     XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                    s = new XmlSerializer(typeof(T), xroot);
+                    s = rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot));
                 } else {
                     s = new XmlSerializer(typeof(T));
                 }
@@ -108,14 +115,14 @@ namespace QuavaVex.Xml {
 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
                 // An empty name keeps T's own root mapping, as Deserialize does.
-                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
+                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
                 byte[] buffer = ms.ToArray();
-                // If the encoding writes a preamble, its decoded form stays as the first character
-                // of the returned string.
-                ret_value = encoding.GetString(buffer);
+                // A preamble the encoding writes is left out of the returned string, which XML
+                // parsers would otherwise reject.
+                ret_value = encoding.GetString(buffer).TrimStart('\uFEFF');
             } catch (Exception e) {
                 error = e.Message;
                 ret_value = null;
@@ -135,14 +142,14 @@ namespace QuavaVex.Xml {
                 ns.Add(string.Empty, string.Empty);
 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
+                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
                 byte[] buffer = ms.ToArray();
                 // Decodes with the settings' own encoding, so the bytes and the string agree on
-                // the encoding.
-                ret_value = xws.Encoding.GetString(buffer);
+                // the encoding; its preamble is left out, as above.
+                ret_value = xws.Encoding.GetString(buffer).TrimStart('\uFEFF');
             } catch (Exception e) {
                 error = e.Message;
                 ret_value = null;
@@ -165,7 +172,7 @@ namespace QuavaVex.Xml {
                 ns.Add(string.Empty, string.Empty);
                 
                 XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = root_element_name.Length > 0 ? new XmlSerializer(typeof(T), xroot) : new XmlSerializer(typeof(T));
+                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
                 s.Serialize(xw, t, ns);
                 xw.Flush();
                 if (autoclose) { 

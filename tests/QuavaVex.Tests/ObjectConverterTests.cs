@@ -54,6 +54,15 @@ namespace QuavaVex.Tests
         }
 
         [Fact]
+        public void ToCollectionOf_ReadsBackATableMadeByToTable()
+        {
+            var table = ObjectConverter.ToTable(new List<Person> { new Person { Name = "Ann", Age = 30 }, new Person { Age = 41 } });
+            var persons = ObjectConverter.ToCollectionOf<Person>(table);
+            Assert.Equal(new[] { "Ann", null }, persons.Select(p => p.Name));
+            Assert.Equal(new[] { 30, 41 }, persons.Select(p => p.Age));
+        }
+
+        [Fact]
         public void ToSimpleType_ParsesByTheTypeOfValue()
         {
             object value = 0;
@@ -69,6 +78,13 @@ namespace QuavaVex.Tests
             value = DateTime.MinValue;
             Assert.True(ObjectConverter.ToSimpleType("05.03.2020", ref value, "dd.MM.yyyy"));
             Assert.Equal(new DateTime(2020, 3, 5), value);
+
+            value = (byte) 0;
+            Assert.True(ObjectConverter.ToSimpleType("12", ref value));
+            Assert.Equal((byte) 12, value);
+            value = (sbyte) 0;
+            Assert.True(ObjectConverter.ToSimpleType("-5", ref value));
+            Assert.Equal((sbyte) -5, value);
         }
 
         [Fact]
@@ -85,6 +101,10 @@ namespace QuavaVex.Tests
             value = DateTime.MinValue;
             Assert.False(ObjectConverter.ToSimpleType("2020-03-05", ref value, "dd.MM.yyyy"));
             Assert.Equal(DateTime.MinValue, value);
+
+            value = (byte) 7;
+            Assert.False(ObjectConverter.ToSimpleType("300", ref value));
+            Assert.Equal((byte) 7, value);
 
             value = Guid.Empty;
             Assert.False(ObjectConverter.ToSimpleType("x", ref value));

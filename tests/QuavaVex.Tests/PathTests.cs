@@ -25,6 +25,11 @@ namespace QuavaVex.Tests
             Assert.Equal(@"..\c\g.txt", relative);
             Assert.Equal(@"C:\a\c\g.txt", QPath.ToFullPath(@"C:\a\b\f.txt", relative));
             Assert.Equal(@"..\d\h.txt", QPath.ToRelativePath(@"C:\a\b\f.txt", @"..\d\h.txt"));
+            // A target below the base file's folder, and folder names that repeat or occur in the base.
+            Assert.Equal(@"b\g.txt", QPath.ToRelativePath(@"C:\a\f.txt", @"C:\a\b\g.txt"));
+            Assert.Equal(@"..\c\a\g.txt", QPath.ToRelativePath(@"C:\a\b\f.txt", @"C:\a\c\a\g.txt"));
+            Assert.Equal(@"..\..\y\b\g.txt", QPath.ToRelativePath(@"C:\x\b\f.txt", @"C:\y\b\g.txt"));
+            Assert.Equal(@"C:\y\b\g.txt", QPath.ToFullPath(@"C:\x\b\f.txt", @"..\..\y\b\g.txt"));
         }
 
         [Fact]

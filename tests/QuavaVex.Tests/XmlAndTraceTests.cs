@@ -24,6 +24,14 @@ namespace QuavaVex.Tests
             public string Note { get; set; }
         }
 
+        public class Reading
+        {
+            [XmlAttribute] public bool On { get; set; }
+            [XmlElement] public double Rate { get; set; }
+            [XmlElement] public DateTime When { get; set; }
+            public int Field;
+        }
+
         public class TwoNames
         {
             [XmlAttribute("a"), XmlElement("b")] public int Value { get; set; }
@@ -87,6 +95,42 @@ namespace QuavaVex.Tests
             writer.Flush();
             // A null Item is written as an empty element; the list is left out.
             Assert.Equal("<r id=\"3\"><item /></r>", text.ToString());
+        }
+
+        [Fact]
+        public void Metadata_UnnamedMembersAndValuesWrittenAsXmlReadsThem()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+            try
+            {
+                var text = new StringBuilder();
+                var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true });
+                writer.WriteStartElement("Reading");
+                Assert.True(Metadata<Reading>.Write(ref writer, new Reading { On = true, Rate = 1.5, When = new DateTime(2024, 5, 27, 15, 30, 0) }));
+                writer.WriteEndElement();
+                writer.Flush();
+                Assert.Equal("<Reading On=\"true\"><Rate>1.5</Rate><When>2024-05-27T15:30:00</When></Reading>", text.ToString());
+                var back = (Reading) new XmlSerializer(typeof(Reading)).Deserialize(new StringReader(text.ToString()));
+                Assert.Equal((true, 1.5), (back.On, back.Rate));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal("On", Metadata<Reading>.GetAttributeName(x => x.On, out _));
+            Assert.Equal("", Metadata<Reading>.GetAttributeName(x => x.Field, out var kind));
+            Assert.Null(kind);
+        }
+
+        [Fact]
+        public void QuickSerializer_StringHasNoByteOrderMark()
+        {
+            string error = null;
+            var xml = QuickSerializer<Invoice>.Serialize(new Invoice { Id = 2 }, Encoding.UTF8, ref error);
+            Assert.Equal("order", XDocument.Parse(xml).Root.Name.LocalName);
+            Assert.Equal(2, QuickSerializer<Invoice>.Deserialize(xml, Encoding.UTF8, ref error).Id);
+            Assert.StartsWith("<?xml", QuickSerializer<Invoice>.Serialize(new Invoice(), new XmlWriterSettings(), ref error));
         }
 
         static MemoryStream Bytes() => new MemoryStream(new byte[] { 0x00, 0x1F, 0x20, 0xA5, 0xFF, 0x07 }) { Position = 2 };
