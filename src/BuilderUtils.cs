@@ -228,8 +228,8 @@ namespace QuavaVex
 		/// <returns>true в случае успеха, false - в случае ошибки</returns>
 		public bool TryParse(out string error)
 		{
-			// Parse catches its own exceptions, so false here means only that the file could not
-			// be opened or closed. Whether the build passed is in ParseResult.
+			// False here means that the file could not be opened or closed, or that the parse
+			// stopped on a line it could not read. Whether the build passed is in ParseResult.
 			bool ret = false;
 			error = "";
 			try
@@ -258,9 +258,9 @@ namespace QuavaVex
 		/// <returns>Удачно ли сработал парсинг</returns>
 		protected bool Parse(Stream str)
 		{
-			// Any exception in the loop ends the whole parse, for example a dashed line without
-			// "started: Project: " or without a comma. data keeps what was read so far and false
-			// is returned. Lines are decoded with the system ANSI code page.
+			// Any exception in the loop ends the whole parse and is passed on to the caller; data
+			// keeps what was read so far. Dashed lines without "started: Project: " and a comma
+			// after it are skipped. Lines are decoded with the system ANSI code page.
 			bool ret = false;
 			try
 			{
@@ -287,6 +287,9 @@ namespace QuavaVex
 						int pos = s.IndexOf(start_frase);
 						// Конец имени проекта
 						int end = s.IndexOf(",");
+						// Another dashed line, such as "------ Skipped Build: Project: ...", names
+						// no built project.
+						if (pos < 0 || end < pos + start_frase.Length) continue;
 						// Имя проекта
 						string name = s.Substring(
 							pos + start_frase.Length,
@@ -320,12 +323,12 @@ namespace QuavaVex
 							{
 								// Заполняем данные и добавляем
 								ProjectInfo info = new ProjectInfo();
-								// Hashtable.Add throws if this project name already has an entry,
-								// and that ends the parse.
+								// A project built again, say for another platform, replaces its
+								// earlier entry.
 								info.Errors = errors;
 								info.Warnings = warnings;
 								// В таблице информация
-								data.ProjectsInfo.Add(project_name, info);
+								data.ProjectsInfo[project_name] = info;
 							}
 						}
 					}
@@ -370,6 +373,7 @@ namespace QuavaVex
 			} 
 			catch (Exception) 
 			{
+				throw;
 			}
 			return ret;
 		}

@@ -145,16 +145,16 @@ namespace QuavaVex
         public PropertyDescriptor GetDefaultProperty()
         {
             PropertyDescriptor descr = null;
-            // The first entry must already have an attribute list and a non-null value, or the
-            // lookup or GetType throws. Dictionary enumeration order is not guaranteed, so the
-            // first entry may not be the first one added.
+            // An entry without an attribute list gets none, and a null value is described as an
+            // object. Dictionary enumeration order is not guaranteed, so the first entry may not
+            // be the first one added.
             if (d_properties.Count > 0)
             {
                 // первый элемент
                 var pair = d_properties.First();
                 // его атрибуты
-                var attrs = d_attributes[pair.Key].ToArray();
-                descr = new DynamicPropertyDescriptor(this, pair.Key, pair.Value.GetType(), attrs);
+                var attrs = d_attributes.ContainsKey(pair.Key) ? d_attributes[pair.Key].ToArray() : new Attribute[0];
+                descr = new DynamicPropertyDescriptor(this, pair.Key, pair.Value?.GetType() ?? typeof(object), attrs);
             }
             return descr;
         }
@@ -281,13 +281,13 @@ namespace QuavaVex
                 d_attributes.Add(newAttrs);
                 read_count++;
             }
-            // Properties with a null value get a null entry instead of a descriptor. An
-            // ArgumentNullException is only written to the console, and null is returned.
+            // A property with a null value is described as an object. An ArgumentNullException is
+            // only written to the console, and null is returned.
             try
             {
                 // запрашиваемый массив свойств
                 PropertyDescriptor[] propDescrs = (from pr in d_properties
-                                                   select pr.Value == null ? null : new DynamicPropertyDescriptor(this, pr.Key, pr.Value.GetType(),
+                                                   select new DynamicPropertyDescriptor(this, pr.Key, pr.Value?.GetType() ?? typeof(object),
                                                                                         d_attributes.ContainsKey(pr.Key) ? d_attributes[pr.Key].ToArray() : attributes)).ToArray();
                 // преобразовывается в набор свойств
                 ret = new PropertyDescriptorCollection(propDescrs);
@@ -307,12 +307,11 @@ namespace QuavaVex
         /// <returns>Возвращается набор свойств PropertyDescriptorCollection</returns>
         public PropertyDescriptorCollection GetProperties()
         {
-            // Every value must be non-null, since GetType is called on it. The descriptors get no
-            // attributes here, but their Attributes property still reads the owner's table by
-            // name.
+            // A null value is described as an object. The descriptors get no attributes here, but
+            // their Attributes property still reads the owner's table by name.
             Attribute[] attributes = { };
             // Возвращается известный набор свойств  из Dictionary
-            PropertyDescriptor[] propDescrs = d_properties.Select(pair => new DynamicPropertyDescriptor(this, pair.Key, pair.Value.GetType(), attributes)).ToArray();
+            PropertyDescriptor[] propDescrs = d_properties.Select(pair => new DynamicPropertyDescriptor(this, pair.Key, pair.Value?.GetType() ?? typeof(object), attributes)).ToArray();
             // Массив свойств
             return new PropertyDescriptorCollection(propDescrs);
         }
@@ -628,9 +627,9 @@ namespace QuavaVex
             {
                 get
                 {
-                    AttributeCollection ret = null;
-                    // Attributes come from the owner's table by name, not from the array passed to
-                    // the constructor. They are null when the table has none.
+                    AttributeCollection ret = base.Attributes;
+                    // Attributes come from the owner's table by name. When the table has none, the
+                    // array passed to the constructor is used.
                     List<Attribute> attrs = dynamic_object.GetAttributes(Name);
                     if (attrs != null)
                         ret = new AttributeCollection(attrs.ToArray());

@@ -217,7 +217,7 @@ namespace QuavaVex.Helpers
                supported.Add(version);
 
                if (version == 20103) this.Generation = SchemeGeneration.G2010;
-               else if ((version > 201210) && (version > 201312)) this.Generation = SchemeGeneration.G2013;
+               else if (version > 201210) this.Generation = SchemeGeneration.G2013;
                else this.Generation = SchemeGeneration.G2012;
             }
 
@@ -319,7 +319,7 @@ namespace QuavaVex.Helpers
             if (rct.X <= workingArea.Left + DISTANCE)
                System.Runtime.InteropServices.Marshal.WriteInt32(m.LParam, IntPtr.Size * 2, workingArea.Left);
 
-            if (rct.X + rct.Width >= workingArea.Width - DISTANCE)
+            if (rct.X + rct.Width >= workingArea.Right - DISTANCE)
                System.Runtime.InteropServices.Marshal.WriteInt32(m.LParam,
                   IntPtr.Size * 2, workingArea.Right - rct.Width);
 
@@ -327,7 +327,7 @@ namespace QuavaVex.Helpers
                System.Runtime.InteropServices.Marshal.WriteInt32(m.LParam,
                   IntPtr.Size * 2 + 4, workingArea.Top);
 
-            if (rct.Y + rct.Height >= workingArea.Height - DISTANCE)
+            if (rct.Y + rct.Height >= workingArea.Bottom - DISTANCE)
                System.Runtime.InteropServices.Marshal.WriteInt32(m.LParam,
                   IntPtr.Size * 2 + 4, workingArea.Bottom - rct.Height);
          }
@@ -608,18 +608,17 @@ namespace QuavaVex.Helpers
          // Timeout is 300 seconds.
          sqlCommand.CommandTimeout = 300;
 
-         if (enableInfoMessage)
-            Connection.InfoMessage += OfflineEventHandler;
-
          // Runs the script only if the parse pass reported no errors. With manageConnection, Parse
          // closes the connection itself, so it is reopened below.
          Parse(sqlCommand, manageConnection);
          if (listOfErrors.Count > 0)
          {
-            if (enableInfoMessage)
-               Connection.InfoMessage -= OfflineEventHandler;
             return listOfErrors;
          }
+
+         // Parse attaches the handler for its own pass, so it is attached here only afterwards.
+         if (enableInfoMessage)
+            Connection.InfoMessage += OfflineEventHandler;
 
          try
          {

@@ -24,7 +24,7 @@ namespace QuavaVex.Helpers
         {
             temporary = null;
             var app_path = Directory.GetCurrentDirectory();
-            var dlg = new OpenFileDialog();
+            using var dlg = new OpenFileDialog();
 
             if (value != null)
             {

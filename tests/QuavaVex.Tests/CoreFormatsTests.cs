@@ -39,11 +39,45 @@ namespace QuavaVex.Tests
         }
 
         [Fact]
+        public void BuildLogParser_SkipsOtherDashedLinesKeepsRepeatedProjectsAndReportsAStop()
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllLines(path, new[]
+            {
+                "------ Build started: Project: Core, Configuration: Debug x86 ------",
+                "Core - 0 error(s), 0 warning(s)",
+                "------ Skipped Build: Project: Setup, Configuration: Debug ------",
+                "------ Build started: Project: Core, Configuration: Debug x64 ------",
+                "Core - 1 error(s), 0 warning(s)",
+                "========== Build: 1 succeeded, 1 failed, 1 skipped ==========",
+            });
+            var parser = new BuildLogParser(path);
+            Assert.True(parser.TryParse(out var error), error);
+            Assert.Equal(new[] { "Core", "Core" }, parser.ParseResult.ProjectNames);
+            Assert.Equal(1, ((ProjectInfo) parser.ParseResult.ProjectsInfo["Core"]).Errors);
+            Assert.Equal((1, 1, 1), (parser.ParseResult.Succeded, parser.ParseResult.Failed, parser.ParseResult.Skipped));
+
+            // A line the parser cannot read stops it, and that is reported.
+            File.WriteAllLines(path, new[] { "------ Build started: Project: Core, Configuration: Debug ------", "==========" });
+            Assert.False(parser.TryParse(out error));
+            Assert.NotEmpty(error);
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void Ean13_CheckDigitFromTwelveDigitsAndZerosForShortCodes()
+        {
+            Assert.Equal("4006381333931", new QuavaVex.Barcodes.Ean13("400638133393").CorrectBarcode());
+            Assert.Equal("0000000000000", new QuavaVex.Barcodes.Ean13("4006").CorrectBarcode());
+        }
+
+        [Fact]
         public void Base32_FollowsRfc4648AndRoundTripsText()
         {
             Assert.Equal("MZXW6YTBOI", Base32.To(Encoding.ASCII.GetBytes("foobar")));
             Assert.Equal("foobar", Encoding.ASCII.GetString(Base32.From("MZXW6YTBOI")));
             Assert.Equal("", Base32.To(new byte[0]));
+            Assert.Equal("foobar", Encoding.ASCII.GetString(Base32.From("mzxw6ytboi======")));
 
             var encoded = Base32.ToString("Привет");
             Assert.Equal("Привет", Base32.FromString(encoded));

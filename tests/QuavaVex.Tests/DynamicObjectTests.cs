@@ -88,12 +88,26 @@ namespace QuavaVex.Tests
             Assert.Equal(typeof(int), plain["Spot.X"].PropertyType);
             Assert.Equal(5, plain["Spot.X"].GetValue(bag));
             Assert.Equal("abscissa", plain["Spot.X"].Description);
-            Assert.Null(plain["Extra"].Attributes);
+            Assert.Empty(plain["Extra"].Attributes);
 
             // The first property without an attribute list gets the ones passed in.
             var described = bag.GetProperties(new Attribute[] { new CategoryAttribute("Other") });
             Assert.Equal(4, described.Count);
             Assert.Equal("Other", described["Extra"].Category);
+        }
+
+        [Fact]
+        public void IndexerNamesAndNullValuesStillGetDescriptors()
+        {
+            var bag = new DynamicObject();
+            bag["First"] = 1;
+            Assert.Equal("First", bag.GetDefaultProperty().Name);
+
+            bag.Consume(new Tag());
+            bag.Remove("First");
+            Assert.Equal("Tag.Text", bag.GetDefaultProperty().Name);
+            Assert.Null(bag.GetProperties()["Tag.Text"].GetValue(bag));
+            Assert.NotNull(bag.GetProperties(new Attribute[0])["Tag.Text"]);
         }
 
         [Fact]

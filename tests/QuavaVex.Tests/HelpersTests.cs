@@ -69,6 +69,7 @@ namespace QuavaVex.Tests
             var mid = Read(w => { w.Write(201205); w.Write(0); w.Write("1.5"); w.Write("15.03.2012"); });
             Assert.Equal(SchemeGeneration.G2012, mid.Generation);
             Assert.Equal(new DateTime(2012, 3, 15), mid.Date);
+            Assert.Equal(SchemeGeneration.G2013, Read(w => { w.Write(201305); w.Write(0); w.Write("1.5"); w.Write(""); }).Generation);
             var late = Read(w => { w.Write(201401); w.Write(0); w.Write("?"); w.Write("never"); });
             Assert.Equal(SchemeGeneration.G2013, late.Generation);
             Assert.True(late.IsValid);
@@ -161,6 +162,9 @@ namespace QuavaVex.Tests
             Assert.Equal(guid, Regex.Match("id " + guid + ".", Common.GuidPattern).Value);
             Assert.DoesNotMatch(Common.GuidPattern, guid.ToLowerInvariant());
             Assert.True(Regex.IsMatch(guid.ToLowerInvariant(), Common.GuidPattern, RegexOptions.IgnoreCase));
+
+            var parameter = Regex.Match("  @count = 5;", Common.GetParameterPattern);
+            Assert.Equal(("@count", "5"), (parameter.Groups["parameter"].Value, parameter.Groups["value"].Value));
         }
     }
 }

@@ -139,6 +139,11 @@ namespace QuavaVex.Tests
 
             Assert.False(new CommonParams("Missing").Read(ConnectionString, out error));
             Assert.NotEmpty(error);
+
+            // Each Read gives its connection back: a pool of one serves reads one after another.
+            var pooled = ConnectionString.Replace("Pooling=false", "Pooling=true;Max Pool Size=1;Connect Timeout=3");
+            Assert.True(options.Read(pooled, out error), error);
+            Assert.True(options.Read(pooled, out error), error);
         }
     }
 }

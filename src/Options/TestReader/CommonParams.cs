@@ -49,7 +49,8 @@ namespace QuavaVex.Options.TestReader
                     // bracket-quoted. Doubling "]" keeps a name such as "a]b" inside the brackets.
                     var db_name = $"[TR55DB2{ProjectName.Replace("]", "]]")}]";
                     var table_name = "dbo.CommonParams";
-                    var connection = new SqlConnection(connection_string);
+                    // Disposed when the block ends, whether Read succeeds or throws.
+                    using var connection = new SqlConnection(connection_string);
                     connection.Open();
 
                     var cmd = new SqlCommand();

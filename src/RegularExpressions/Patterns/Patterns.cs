@@ -23,7 +23,7 @@ namespace QuavaVex.RegularExpressions.Patterns {
         public static string GetVariablePattern = @"\b(?<vartype>\w+\s*?)?((?<variable>[\w]+)\s*?)=\s*?(?<valtype>\(\w+\)\s*?)?(?<value>\${1}[\w]+)(\[(?<index>\d+)\])?;";
 
         public static string SetParameterPattern = @"^\s*?(?<!-{2})(?i)(set|declare)(?-i)\s+(@{1,2})(?<parameter>\w+(\s*?\w+(\s*?\(\d+\))?)?)\s*?=\s*?(?<replace>((?<value>('(\w?.\s?\d)+')|(\d+(.\d+)?))|((\${1}\w+))(\[(?<index>\d+)\]?)?));?";
-        public static string GetParameterPattern = @" ^\s*?(?!-{2})((?<parameter>@{1}[\w]+)\s*?)=\s*?(?<value>('\w+')|(\d+(.\d+)?));?";
+        public static string GetParameterPattern = @"^\s*?(?!-{2})((?<parameter>@{1}[\w]+)\s*?)=\s*?(?<value>('\w+')|(\d+(.\d+)?));?";
 
         public static string PrintFPattern = @"\%([\'\#\-\+ ]*)(\d*)(?:\.(\d+))?([hl])?([dioxXucsfeEgGpn%])";
     }
