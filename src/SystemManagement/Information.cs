@@ -45,9 +45,11 @@ namespace QuavaVex.SystemManagement
             // Win32_BIOS".
             string queryString = String.Format("SELECT * FROM {0}", table);
 
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\CIMV2", queryString);
-
-            foreach (ManagementObject mo in searcher.Get())
+            // The searcher, its results and each object hold WMI handles, so each is disposed.
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\CIMV2", queryString))
+            using (ManagementObjectCollection objects = searcher.Get())
+            foreach (ManagementObject mo in objects)
+            using (mo)
             {
                 result = new T();
                 result.FromManagementObject(mo);
@@ -66,10 +68,10 @@ namespace QuavaVex.SystemManagement
 
             string queryString = String.Format("SELECT * FROM {0}", table);
 
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\CIMV2", queryString);
-
-
-            foreach (ManagementObject mo in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\CIMV2", queryString))
+            using (ManagementObjectCollection objects = searcher.Get())
+            foreach (ManagementObject mo in objects)
+            using (mo)
             {
                 L result = new L();
                 result.FromManagementObject(mo);

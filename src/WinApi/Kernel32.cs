@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 
 namespace QuavaVex.WinApi {
     /// <summary>
-    /// Reads and writes EnableLinkedConnections under the HKLM policy key. Opening it writable
-    /// needs administrator rights.
+    /// Reads and writes EnableLinkedConnections under the HKLM policy key. Reading opens it
+    /// read-only; writing needs administrator rights.
     /// </summary>
     internal class Registry {
         public static bool GetLinkedConnections(ref string error) {
@@ -14,7 +14,7 @@ namespace QuavaVex.WinApi {
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Microsoft.Win32.RegistryView.Registry64);
             string main_key = @"Software\Microsoft\Windows\CurrentVersion\Policies\System";
             string sub_key = "EnableLinkedConnections";
-            Microsoft.Win32.RegistryKey lc_key = key.OpenSubKey(main_key, true);
+            Microsoft.Win32.RegistryKey lc_key = key.OpenSubKey(main_key, false);
             if (lc_key == null) {
                 error = string.Format(@"Отсутствует ветка реестра {0}!", main_key);
             } else { 
@@ -27,6 +27,8 @@ namespace QuavaVex.WinApi {
                     ret_value = int.Parse(o.ToString()) == 1;
                 }
             }
+            lc_key?.Close();
+            key.Close();
             return ret_value;
         }
 
@@ -42,6 +44,8 @@ namespace QuavaVex.WinApi {
             }
             // The string "1" or "0" is stored as a DWORD.
             lc_key.SetValue(sub_key, value ? "1" : "0", Microsoft.Win32.RegistryValueKind.DWord);
+            lc_key.Close();
+            key.Close();
         }
     }
 

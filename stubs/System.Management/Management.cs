@@ -33,7 +33,8 @@ namespace System.Management
         public ManagementStatus ErrorCode { get; }
     }
 
-    public class ManagementObject
+    // Disposable as in WMI, where each of these holds handles; here they hold only memory.
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> properties =
             new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -43,6 +44,10 @@ namespace System.Management
         }
 
         internal void Set(string name, object value) => properties[name] = value;
+
+        public void Dispose()
+        {
+        }
 
         public object GetPropertyValue(string propertyName)
         {
@@ -54,16 +59,20 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> items;
 
         internal ManagementObjectCollection(List<ManagementObject> items) => this.items = items;
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private static readonly Regex SelectAll = new Regex(
             @"^\s*SELECT\s+\*\s+FROM\s+(\w+)\s*$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
@@ -77,6 +86,10 @@ namespace System.Management
         }
 
         public string Scope { get; }
+
+        public void Dispose()
+        {
+        }
 
         public ManagementObjectCollection Get()
         {

@@ -151,9 +151,9 @@ namespace QuavaVex.SystemManagement.Enumerators {
         [DefaultValue("Server Datacenter, Semi-Annual Channel (core installation)")] PRODUCT_DATACENTER_A_SERVER_CORE = 0x00000091,
         [DefaultValue("Server Standard, Semi-Annual Channel (core installation)")] PRODUCT_STANDARD_A_SERVER_CORE = 0x00000092,        
         /// <summary>
-        /// This is the only negative member, so it can never clash with the zero-or-above product
-        /// numbers.
+        /// The OS reports 0xABCDABCD, the only value past int's range, so as an int it is the only
+        /// negative member and can never clash with the zero-or-above product numbers.
         /// </summary>
-        [DefaultValue("Нелицензионная")] PRODUCT_UNLICENSED = -1
+        [DefaultValue("Нелицензионная")] PRODUCT_UNLICENSED = unchecked((int)0xABCDABCD)
     }
 }

@@ -156,11 +156,13 @@ namespace QuavaVex.SystemManagement.Win32
             logo_bitmap = Property.GetValue<byte[]>(obj, "OEMLogoBitmap");
             if (logo_bitmap != null)
             {
-                // The stream is filled before the Bitmap is built; Bitmap reads the stream as it
-                // decodes, so closing it afterward can make later use of the image fail.
+                // The stream is filled and rewound before the image is decoded. A decoded Bitmap
+                // keeps reading its stream, so a copy that needs no stream is kept instead.
                 MemoryStream ms = new MemoryStream();
                 ms.Write(logo_bitmap, 0, logo_bitmap.Length);
-                OEMLogoBitmap = new Bitmap(ms);
+                ms.Position = 0;
+                using (Bitmap decoded = new Bitmap(ms))
+                    OEMLogoBitmap = new Bitmap(decoded);
                 ms.Close();
             }
 
