@@ -1,8 +1,6 @@
 namespace QuavaVex.Helpers
 {
-    using System;
     using System.ComponentModel;
-    using System.Windows.Forms;
 
     /// <summary>
     /// Passes the enumeration type straight to EnumConverter, which handles the text conversion.
