@@ -546,8 +546,8 @@ namespace QuavaVex
                     {   // ПРЕФИКС!!!
                         // The "TypeName." prefix is cut off. For "BuilderTask.Version" this is
                         // Substring(12, 7), which gives "Version".
-                        string maked = pair.Key.Substring(type.Name.Length + 1, pair.Key.Length - type.Name.Length - 1);
-                        PropertyInfo pr = type.GetProperty(maked, BindingFlags.Public | BindingFlags.Instance);
+                        string displayed = pair.Key.Substring(type.Name.Length + 1, pair.Key.Length - type.Name.Length - 1);
+                        PropertyInfo pr = type.GetProperty(displayed, BindingFlags.Public | BindingFlags.Instance);
                         if (pr != null && pr.CanWrite)
                             // назначаем свойство извлекаемому объекту
                             pr.SetValue(d, pair.Value, null);
@@ -580,8 +580,8 @@ namespace QuavaVex
                     {
                         if (pair.Key.StartsWith(type.Name + "."))
                         {
-                            string maked = pair.Key.Substring(type.Name.Length + 1, pair.Key.Length - type.Name.Length - 1);
-                            PropertyInfo pr = type.GetProperty(maked, BindingFlags.Public | BindingFlags.Instance);
+                            string displayed = pair.Key.Substring(type.Name.Length + 1, pair.Key.Length - type.Name.Length - 1);
+                            PropertyInfo pr = type.GetProperty(displayed, BindingFlags.Public | BindingFlags.Instance);
                             if (pr != null && pr.CanWrite)
 		                       // назначаем свойство извлекаемому объекту
                                pr.SetValue(d, pair.Value, null);

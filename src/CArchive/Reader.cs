@@ -34,13 +34,13 @@ namespace QuavaVex.CArchive {
                 Int64 pos = this.BaseStream.Position;
                 // Passed by ref, so a UTF-8 marker also changes the encoding field for every later
                 // string.
-                uint ss = ReadStringLength(ref encoding);
-                if (ss != 0) {
-                    byte[] rr = base.ReadBytes((int)ss);
-                    s = encoding.GetString(rr);
+                uint length = ReadStringLength(ref encoding);
+                if (length != 0) {
+                    byte[] bytes = base.ReadBytes((int)length);
+                    s = encoding.GetString(bytes);
                     // Throws when the stream ends before the prefixed number of bytes is read.
-                    if (rr.Length != ss) {
-                        throw new ArgumentOutOfRangeException(string.Format("Позиция в файле{0}: строка короче ({1}), чем запрошено ({2})!", pos, rr.Length, ss));
+                    if (bytes.Length != length) {
+                        throw new ArgumentOutOfRangeException(string.Format("Позиция в файле{0}: строка короче ({1}), чем запрошено ({2})!", pos, bytes.Length, length));
                     }
                 }
             } else {
@@ -51,23 +51,23 @@ namespace QuavaVex.CArchive {
         }
 
         private uint ReadStringLength(ref Encoding encoding) {
-            uint ss = 0;
-            byte b1 = base.ReadByte();
-            if (b1 < 255) {
-                ss = b1;
+            uint length = 0;
+            byte prefix = base.ReadByte();
+            if (prefix < 255) {
+                length = prefix;
             } else {
-                ushort u0 = base.ReadUInt16();
-                if (u0 == 65534) {
+                ushort short_length = base.ReadUInt16();
+                if (short_length == 65534) {
                     encoding = Encoding.UTF8;
-                    ss = ReadStringLength(ref encoding);
-                } else if (u0 == 65535) {
-                    ss = base.ReadUInt32();
+                    length = ReadStringLength(ref encoding);
+                } else if (short_length == 65535) {
+                    length = base.ReadUInt32();
                 } else {
-                    ss = u0;
+                    length = short_length;
                 }
             }
 
-            return ss;
+            return length;
         }
     }
 }

@@ -34,8 +34,8 @@ namespace QuavaVex.CArchive {
         /// </summary>
         public override void Write(string data) {
             if (is_carchive) {
-                byte[] lengthData = encoding.GetBytes(data);
-                int dataLength = lengthData.Length;
+                byte[] bytes = encoding.GetBytes(data);
+                int dataLength = bytes.Length;
                 if (encoding == Encoding.UTF8) {
                     // The UTF-8 marker FF FE FF comes first, then the usual length prefix.
                     ushort utf8Code = 65534;
@@ -58,7 +58,7 @@ namespace QuavaVex.CArchive {
                     base.Write((ushort)65535);
                     base.Write((uint)dataLength);
                 }
-                base.Write(lengthData);
+                base.Write(bytes);
             } else {
                 base.Write(data);
             }            

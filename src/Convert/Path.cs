@@ -76,15 +76,15 @@ namespace QuavaVex.Convert
 
                 string[] full_array = target_path_file.Split(delim);
 
-                string[] def = base_path_file.Split(delim);
+                string[] base_array = base_path_file.Split(delim);
 
                 // The leading folders both paths share are dropped, and each base folder left
                 // (the base file name aside) takes one "..", so ToFullPath with the same base gives
                 // the target back: C:\a\b\f.txt with C:\a\c\g.txt gives ..\c\g.txt, and
                 // C:\a\f.txt with C:\a\b\g.txt gives b\g.txt.
                 int common = 0;
-                while (common < def.Length - 1 && common < full_array.Length - 1 && def[common] == full_array[common]) common++;
-                List<string> res = Enumerable.Repeat("..", def.Length - 1 - common).Concat(full_array.Skip(common)).ToList<string>();
+                while (common < base_array.Length - 1 && common < full_array.Length - 1 && base_array[common] == full_array[common]) common++;
+                List<string> res = Enumerable.Repeat("..", base_array.Length - 1 - common).Concat(full_array.Skip(common)).ToList<string>();
 
                 path = string.Join(@"\", res.ToArray());
             }            

@@ -53,7 +53,7 @@ namespace QuavaVex.Helpers
         /// </summary>
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
-            object outInt = null;
+            object result = null;
 
             foreach (var field in enum_type.GetFields())
             {
@@ -62,17 +62,17 @@ namespace QuavaVex.Helpers
 
                 if (attrib != null && value.ToString() == attrib.Value.ToString())
                 {
-                    outInt = System.Enum.Parse(enum_type, field.Name);
+                    result = System.Enum.Parse(enum_type, field.Name);
                     break;
                 }
             }
 
-            if (outInt == null)
+            if (result == null)
             {
-                outInt = System.Enum.Parse(enum_type, (string) value);
+                result = System.Enum.Parse(enum_type, (string) value);
             }
 
-            return outInt;
+            return result;
         }
 
         public List<object> GetValues()

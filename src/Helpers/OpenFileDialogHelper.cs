@@ -68,14 +68,14 @@ namespace QuavaVex.Helpers
 
                     foreach (var fname in dlg.FileNames)
                     {
-                        var F = fname;
+                        var file = fname;
 
                         if (generate_relative)
                         {
-                            F = Convert.Path.ToRelativePath(app_path, fname);
+                            file = Convert.Path.ToRelativePath(app_path, fname);
                         }
 
-                        temporary.Add(F);
+                        temporary.Add(file);
                     }
                 }
             }

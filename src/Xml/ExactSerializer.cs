@@ -51,26 +51,26 @@ namespace QuavaVex.Xml
 					xns = new XmlSerializerNamespaces();
 					xns.Add(string.Empty, string.Empty);
 				}
-				Type f;
+				Type attr_type;
 								
 				// XmlWriter.Create does not close the stream by default, since CloseOutput is
 				// false. Closing this writer therefore leaves the stream open for autoclose to
 				// handle.
-				XmlWriter xws1 = XmlWriter.Create(stream, xws);
+				XmlWriter writer = XmlWriter.Create(stream, xws);
 				// standalone is written into the XML declaration as standalone="yes" or "no".
-				xws1.WriteStartDocument(standalone);
-				string h = Metadata<T>.GetAttributeName<T>(x => x, out f);
-				if (root_element_name.Length > 0) h = root_element_name;
-				xws1.WriteStartElement(h);
+				writer.WriteStartDocument(standalone);
+				string root_name = Metadata<T>.GetAttributeName<T>(x => x, out attr_type);
+				if (root_element_name.Length > 0) root_name = root_element_name;
+				writer.WriteStartElement(root_name);
 				// Namespace declarations are written sorted by prefix, so the output does not
 				// depend on the order they were added.
 				foreach (var v in xns.ToArray().OrderBy(o => o.Name))
                 {
-  	  				xws1.WriteAttributeString("xmlns", v.Name, null, v.Namespace);
+  	  				writer.WriteAttributeString("xmlns", v.Name, null, v.Namespace);
   	  			}	
-  	  			Metadata<T>.Write(ref xws1, t);
-  	  			xws1.WriteEndElement();
-				xws1.Close();
+  	  			Metadata<T>.Write(ref writer, t);
+  	  			writer.WriteEndElement();
+				writer.Close();
 				// The stream is closed only after the writer has flushed. On an exception it is
 				// left open whatever autoclose says.
 				if(autoclose)stream.Close();

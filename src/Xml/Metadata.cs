@@ -68,7 +68,7 @@ namespace QuavaVex.Xml {
             // that gives no name stands for the member's own name, as in XmlSerializer.
             if (ci == null) {
                 ci = new ClassInfo(ot);
-                string ss = "";                
+                string xml_name = "";                
 
                 // свойства самого класса
                 member_type = typeof(XmlRootAttribute);
@@ -76,10 +76,10 @@ namespace QuavaVex.Xml {
                 if (attrs.Count > 0) {
                     Attribute attr = attrs.Where(a => a.GetType() == member_type).FirstOrDefault();
                     if (attr != null) {
-                        ss = (attr as XmlRootAttribute).ElementName;
+                        xml_name = (attr as XmlRootAttribute).ElementName;
                         // Keyed by the class name, so a property with the same name as the class
                         // would collide with this entry.
-                        ci.XmlNames.Add(ot.Name, ss.Length > 0 ? ss : ot.Name);
+                        ci.XmlNames.Add(ot.Name, xml_name.Length > 0 ? xml_name : ot.Name);
                         ci.XmlTypes.Add(ot.Name, member_type);                        
                     }
                 }
@@ -90,8 +90,8 @@ namespace QuavaVex.Xml {
                         XmlRootAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlRootAttribute;
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
-                            ss = func_attr.ElementName;
-                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
+                            xml_name = func_attr.ElementName;
+                            ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }
@@ -101,8 +101,8 @@ namespace QuavaVex.Xml {
                         XmlAttributeAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlAttributeAttribute;
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
-                            ss = func_attr.AttributeName;
-                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
+                            xml_name = func_attr.AttributeName;
+                            ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }
@@ -112,8 +112,8 @@ namespace QuavaVex.Xml {
                         XmlElementAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlElementAttribute;
                         if (func_attr != null) {
                             attr_type = func_attr.TypeId.GetType();
-                            ss = func_attr.ElementName;
-                            ci.XmlNames.Add(p.Name, ss.Length > 0 ? ss : p.Name);
+                            xml_name = func_attr.ElementName;
+                            ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
                         }
                     }

@@ -36,8 +36,8 @@ namespace QuavaVex.Xml {
                 XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                 ns.Add(string.Empty, string.Empty);
 
-                byte[] ss = encoding.GetBytes(xml);
-                ms.Write(ss, 0, ss.Length);
+                byte[] bytes = encoding.GetBytes(xml);
+                ms.Write(bytes, 0, bytes.Length);
                 ms.Seek(0, SeekOrigin.Begin);
                 XmlReaderSettings xrs = new XmlReaderSettings() { ValidationType = ValidationType.None };
                 XmlReader xr = XmlReader.Create(ms, xrs);
