@@ -156,4 +156,3 @@ namespace QuavaVex
         // конец класса BuildResult
     }
 }
-#pragma warning restore 1591

@@ -211,8 +211,7 @@ namespace QuavaVex
 		public static void FromInt32(int inInt, ref byte[] binary)
 		{
 			int len = binary.Length;
-			byte [] buffer = new byte[4];
-			buffer = BitConverter.GetBytes(inInt);
+			byte [] buffer = BitConverter.GetBytes(inInt);
 			// Меняем размер
 			Array.Resize(ref binary, len + buffer.Length);
 			// Вставляем результат за пределом массива
@@ -226,8 +225,7 @@ namespace QuavaVex
 		public static void FromInt16(short inInt, ref byte[] binary)
 		{
 			int len = binary.Length;
-			byte [] buffer = new byte[2];
-			buffer = BitConverter.GetBytes(inInt);
+			byte [] buffer = BitConverter.GetBytes(inInt);
 			// Меняем размер
 			Array.Resize(ref binary, len + buffer.Length);
 			// Вставляем результат за пределом массива
@@ -241,8 +239,7 @@ namespace QuavaVex
 		public static void FromBool(bool inBool, ref byte[] binary)
 		{
 			int len = binary.Length;
-			byte [] buffer = new byte[1];
-			buffer = BitConverter.GetBytes(inBool);
+			byte [] buffer = BitConverter.GetBytes(inBool);
 			// Меняем размер
 			Array.Resize(ref binary, len + buffer.Length);
 			// Вставляем результат за пределом массива
@@ -315,8 +312,7 @@ namespace QuavaVex
 		public static void FromDouble(double inDouble, ref byte[] binary)
 		{
 			int len = binary.Length;
-			byte [] buffer = new byte[8];
-			buffer = BitConverter.GetBytes(inDouble);
+			byte [] buffer = BitConverter.GetBytes(inDouble);
 			// Меняем размер
 			Array.Resize(ref binary, len + buffer.Length);
 			// Вставляем результат за пределом массива
@@ -333,10 +329,9 @@ namespace QuavaVex
 			// 3.
 			int length = 4;
 			BitArray result = new BitArray(length);
-			int param = value;
 			for (int i = 1; i <= length ; i++) 
 			{	
-				result[i-1] = ((1 << i-1) & param) > 0;
+				result[i-1] = ((1 << i-1) & value) > 0;
 			}
 			return result;
 		}

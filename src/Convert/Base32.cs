@@ -24,7 +24,7 @@ namespace QuavaVex.Convert
             if (data != null && data.Length > 0)
             {
                 //fill(at least)16 bits with the first 8
-                int buffer = (int)data[0] << 8;
+                int buffer = data[0] << 8;
                 int bitsLeft = 8;
                 int count = 1;
                 while (bitsLeft > 0)
@@ -40,7 +40,7 @@ namespace QuavaVex.Convert
                     {
                         // The new byte is shifted so that it sits right below the bits still
                         // pending.
-                        buffer |= (int)data[count++] << (8 - bitsLeft);
+                        buffer |= data[count++] << (8 - bitsLeft);
                         bitsLeft += 8;
                     }
                 }

@@ -232,7 +232,7 @@ namespace QuavaVex.Convert
                     value = dres;
                 }
             } else if (type == typeof(Single)) {
-                Single fres = (Single)0;
+                Single fres = 0;
                 converted = Single.TryParse(source, out fres);
                 if (converted) {
                     value = fres;

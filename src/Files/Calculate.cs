@@ -27,10 +27,9 @@ namespace QuavaVex.Files
       }
       public static string MD5(SIO.Stream in_stream, StringStyle style = StringStyle.Solid, bool to_lower = false)
       {
-         String result = "";
          // Hashes from the current stream position to the end. BitConverter gives uppercase pairs
          // joined by '-'.
-         result = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(in_stream));
+         String result = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(in_stream));
          switch (style)
          {
             case StringStyle.Solid:

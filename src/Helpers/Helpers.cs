@@ -194,7 +194,7 @@ namespace QuavaVex.Helpers
          this.Clear();
          try
          {
-            byte[] fst_sign = reader.ReadBytes(sizeof(Byte)*4);
+            byte[] fst_sign = reader.ReadBytes(SchemeHeader.Signature.Length);
             if (fst_sign.Length == SchemeHeader.Signature.Length && fst_sign.Intersect(SchemeHeader.Signature).Count() == fst_sign.Length)// FST3 signature
             {
                Int32 libraries_total = reader.ReadInt32();
@@ -283,7 +283,6 @@ namespace QuavaVex.Helpers
          }
          writer.Write((Int32)this.SchemeType);
 
-         Decimal version = this.VersionDecimal;
          // Written as VersionString, for example "1.2.3", which the reading constructor parses.
          writer.Write(this.VersionString);
          string date = this.Date.ToString("dd.MM.yyyy HH:mm:ss");

@@ -28,7 +28,7 @@ namespace QuavaVex.Helpers
 
             if (value != null)
             {
-                var path = value.ToString();
+                var path = value;
 
                 if (path.Contains("..\\") || path.Contains("../"))
                 {

@@ -171,7 +171,6 @@ namespace QuavaVex.Xml {
 
             if (ci != null) {
                 res = true;
-                int i = 0;
                 var properties = typeof(T).GetProperties().ToList();
                 // Attributes go first because XmlWriter throws if an attribute is written after
                 // child content.
@@ -186,10 +185,8 @@ namespace QuavaVex.Xml {
                             writer.WriteAttributeString(name, cc);
                         }
                     }
-                    ++i;
                 }
 
-                i = 0;
                 foreach (var xkv in ci.XmlTypes.Where(kv => kv.Value == typeof(XmlElementAttribute)).ToList()) {
                     if (ci.XmlNames.ContainsKey(xkv.Key)) {
                         string name = ci.XmlNames[xkv.Key];
@@ -203,7 +200,6 @@ namespace QuavaVex.Xml {
                             writer.WriteElementString(name, cc);
                         }
                     }
-                    ++i;
                 }
             }
             return res;
