@@ -14,7 +14,7 @@ using Xunit;
 
 namespace QuavaVex.Tests
 {
-    public class MendTests
+    public class RegressionTests
     {
         [Fact]
         public void CArchive_StringsRoundTripInBothEncodings()

@@ -14,8 +14,8 @@ using Xunit;
 namespace QuavaVex.Tests
 {
     // Runs against the SQL Server stand-in (stubs/SqlServer) that test.sh starts; QUAVAVEX_SQL
-    // holds its connection string. TransactSqlParser's state is static, so its job is one test.
-    public class SqlServerJobsTests
+    // holds its connection string. TransactSqlParser's state is static, so its calls share one test.
+    public class SqlServerTests
     {
         private static readonly string ConnectionString = System.Environment.GetEnvironmentVariable("QUAVAVEX_SQL")
             ?? throw new InvalidOperationException("QUAVAVEX_SQL is not set: run the tests through test.sh");
