@@ -89,7 +89,6 @@ namespace QuavaVex.Xml {
                     if (Attribute.IsDefined(p, member_type)) {
                         XmlRootAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlRootAttribute;
                         if (func_attr != null) {
-                            attr_type = func_attr.TypeId.GetType();
                             xml_name = func_attr.ElementName;
                             ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
@@ -100,7 +99,6 @@ namespace QuavaVex.Xml {
                     if (Attribute.IsDefined(p, member_type)) {
                         XmlAttributeAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlAttributeAttribute;
                         if (func_attr != null) {
-                            attr_type = func_attr.TypeId.GetType();
                             xml_name = func_attr.AttributeName;
                             ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
@@ -111,7 +109,6 @@ namespace QuavaVex.Xml {
                     if (Attribute.IsDefined(p, member_type)) {
                         XmlElementAttribute func_attr = Attribute.GetCustomAttribute(p, member_type) as XmlElementAttribute;
                         if (func_attr != null) {
-                            attr_type = func_attr.TypeId.GetType();
                             xml_name = func_attr.ElementName;
                             ci.XmlNames.Add(p.Name, xml_name.Length > 0 ? xml_name : p.Name);
                             ci.XmlTypes.Add(p.Name, member_type);
@@ -120,7 +117,6 @@ namespace QuavaVex.Xml {
                 }
 
                 classes_cache.Add(ci);
-                attr_type = null;
             }
 
             // When V is T, the class name is the lookup key, which finds the XmlRoot entry added

@@ -24,6 +24,12 @@ namespace QuavaVex.Xml {
         /// </summary>
         static readonly ConcurrentDictionary<string, XmlSerializer> rooted = new ConcurrentDictionary<string, XmlSerializer>();
 
+        static XmlSerializer SerializerFor(string root_element_name) {
+            return root_element_name.Length > 0
+                ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), new XmlRootAttribute(name)))
+                : new XmlSerializer(typeof(T));
+        }
+
         // Десирализация строки, содержащей XML, в объект
         // root_element_name - по умолчанию считывается корневой элемент, иначе - в случае его задания
         public static T Deserialize(string xml, Encoding encoding, ref string error, string root_element_name = "") {
@@ -41,15 +47,9 @@ namespace QuavaVex.Xml {
                 ms.Seek(0, SeekOrigin.Begin);
                 XmlReaderSettings xrs = new XmlReaderSettings() { ValidationType = ValidationType.None };
                 XmlReader xr = XmlReader.Create(ms, xrs);
-                XmlSerializer s = null;
                 // An empty name uses T's own root mapping. Otherwise the document's root element
                 // must carry exactly this name.
-                if (root_element_name.Length > 0) {
-                    XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                    s = rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot));
-                } else {
-                    s = new XmlSerializer(typeof(T));
-                }
+                XmlSerializer s = SerializerFor(root_element_name);
                 
                 ret_value = (T)s.Deserialize(xr);
                 xr.Close();
@@ -75,13 +75,7 @@ namespace QuavaVex.Xml {
             try {
                 XmlReaderSettings xrs = new XmlReaderSettings() { ValidationType = ValidationType.None };
                 XmlReader xr = XmlReader.Create(stream, xrs);
-                XmlSerializer s = null;
-                if (root_element_name.Length > 0) {
-                    XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                    s = rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot));
-                } else {
-                    s = new XmlSerializer(typeof(T));
-                }
+                XmlSerializer s = SerializerFor(root_element_name);
                 ret_value = (T)s.Deserialize(xr);
                 xr.Close();
                 stream.Close();
@@ -113,9 +107,8 @@ namespace QuavaVex.Xml {
                 // declarations off the root element.
                 ns.Add(string.Empty, string.Empty);
 
-                XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
                 // An empty name keeps T's own root mapping, as Deserialize does.
-                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
+                XmlSerializer s = SerializerFor(root_element_name);
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
@@ -141,8 +134,7 @@ namespace QuavaVex.Xml {
                 XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                 ns.Add(string.Empty, string.Empty);
 
-                XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
+                XmlSerializer s = SerializerFor(root_element_name);
                 s.Serialize(xw, t, ns);
                 xw.Close();
                 ms.Position = 0;
@@ -171,8 +163,7 @@ namespace QuavaVex.Xml {
                 XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                 ns.Add(string.Empty, string.Empty);
                 
-                XmlRootAttribute xroot = new XmlRootAttribute(root_element_name);
-                XmlSerializer s = root_element_name.Length > 0 ? rooted.GetOrAdd(root_element_name, name => new XmlSerializer(typeof(T), xroot)) : new XmlSerializer(typeof(T));
+                XmlSerializer s = SerializerFor(root_element_name);
                 s.Serialize(xw, t, ns);
                 xw.Flush();
                 if (autoclose) { 
